@@ -1,0 +1,23 @@
+using System;
+
+namespace Zalnomex.NextGeneration.Interfaces
+{
+	/// <summary>
+	/// Enum that represents whether Output window and file action request prompts should be displayed.
+	/// </summary>
+	public enum FileOverwritePromptAction
+	{
+		/// <summary>
+		/// Never prompt the user to skip or overwrite files.  Use the last known value.
+		/// </summary>
+		Never = 0,
+		/// <summary>
+		/// Always prompt the user to skip or overwrite files.
+		/// </summary>
+		Prompt = 1,
+		/// <summary>
+		/// Always take the action that is indicated, never prompt the user.
+		/// </summary>
+		Always = 2
+	}
+}
