@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Runtime;
 using System.Windows.Forms;
 
@@ -58,7 +59,16 @@ namespace Zalnomex.NextGeneration.Interfaces
                      // was.
                      name = variableName.Remove(0, 4);
                 }
-                return System.Environment.GetEnvironmentVariable(name);
+                // Names arrive lower-cased, and variable names are case-sensitive on some systems,
+                // so the variable is matched ignoring case.
+                foreach(DictionaryEntry variable in System.Environment.GetEnvironmentVariables())
+                {
+                    if(string.Compare((string)variable.Key, name, true) == 0)
+                    {
+                        return (string)variable.Value;
+                    }
+                }
+                return null;
 			}
 		}
 		#endregion

@@ -18,7 +18,11 @@ namespace Zalnomex.NextGeneration.Interfaces
 		/// <summary>
 		/// The file action is to overwite the file.
 		/// </summary>
-		Overwrite		= 2
+		Overwrite		= 2,
+		/// <summary>
+		/// The file action is to try writing the file again.
+		/// </summary>
+		Retry			= 3
 	};
 
 	/// <summary>

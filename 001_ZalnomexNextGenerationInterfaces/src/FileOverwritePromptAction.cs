@@ -18,6 +18,18 @@ namespace Zalnomex.NextGeneration.Interfaces
 		/// <summary>
 		/// Always take the action that is indicated, never prompt the user.
 		/// </summary>
-		Always = 2
+		Always = 2,
+		/// <summary>
+		/// Overwrite existing files without prompting the user.
+		/// </summary>
+		Overwrite = 3,
+		/// <summary>
+		/// Prompt the user only when an existing file is write-protected.
+		/// </summary>
+		OverwriteWhenWriteProtected = 4,
+		/// <summary>
+		/// Write the file only if it does not exist yet.
+		/// </summary>
+		IfNotExists = 5
 	}
 }

@@ -68,7 +68,7 @@ namespace Zalnomex.NextGeneration.Tasks
 			// Overwrite based on settings
 			switch (m_OverwritePromptAction)
 			{
-				case FileOverwritePromptAction.IfReadOnly:
+				case FileOverwritePromptAction.OverwriteWhenWriteProtected:
 					// Only read-only files prompt; writable or missing files are overwritten
 					// silently.
 					if (existedWasReadOnly)
@@ -79,8 +79,8 @@ namespace Zalnomex.NextGeneration.Tasks
 							Environment.NewLine + Environment.NewLine +
 							"The destination file is read-only, do you want to make the file writable and overwrite the file?",
 							this.m_ParentTaskSet.FileName.ResolvedValue, string.Empty);
-						// Any answer other than Override leaves the destination unchanged.
-						if (e.ActionToTake == FileAction.Override)
+						// Any answer other than Overwrite leaves the destination unchanged.
+						if (e.ActionToTake == FileAction.Overwrite)
 						{
 							FileHelper.MakeWritable(destPath);
 							File.Copy(sourcePath, destPath, true);
@@ -110,7 +110,7 @@ namespace Zalnomex.NextGeneration.Tasks
 							Environment.NewLine + Environment.NewLine +
 							"The destination file exists, do you want to overwrite this file?",
 							this.m_ParentTaskSet.FileName.ResolvedValue, string.Empty);
-						if (e.ActionToTake == FileAction.Override)
+						if (e.ActionToTake == FileAction.Overwrite)
 						{
 							// Overwriting a read-only file fails, so it is made writable only
 							// after the user agrees.

@@ -56,7 +56,7 @@ namespace Zalnomex.NextGeneration.Tasks
 			param.List.Add(new TaskParameterListItem(MethodAutomatic, MethodAutomatic));
 			param.List.Add(new TaskParameterListItem(MethodPrompt, "Prompt first"));
 			param.List.Add(new TaskParameterListItem(MethodManual, MethodManual));
-			param.ListType = ListType.DropDownList;
+			param.ListType = ListType.FixedList;
 			// Prompt is the default, so nothing runs without asking unless the user changes it.
 			param.Value = MethodPrompt;
 			return new TaskParameterCollection(new TaskParameter[] { param });

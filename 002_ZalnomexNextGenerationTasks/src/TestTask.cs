@@ -76,7 +76,7 @@ namespace Zalnomex.NextGeneration.Tasks
 
 						// The status text inserts a space, so it reads "Orders Test.cs" although
 						// the file written is "OrdersTest.cs".
-						OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Output, "Generating " + table.Name + " Test." + codeProvider.FileExtension));
+						OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Detailed, "Generating " + table.Name + " Test." + codeProvider.FileExtension));
 					}
 				}
 

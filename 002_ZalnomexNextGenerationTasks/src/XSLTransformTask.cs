@@ -406,7 +406,7 @@ namespace Zalnomex.NextGeneration.Tasks
 					if(useWriteProtectionOverride) 
 					{
 						fileWriteActionEventArgs = OnFileWriteAction(outputFileName, statusMessage, m_StylesheetFileName, m_ParentTaskSet.Name);
-						if(fileWriteActionEventArgs.ActionToTake==FileAction.Ignore) 
+						if(fileWriteActionEventArgs.ActionToTake==FileAction.Skip) 
 						{
 							writeOutputFile = false;
 						}
@@ -445,7 +445,7 @@ namespace Zalnomex.NextGeneration.Tasks
 						}
 					}
 					
-					if(fileWriteActionEventArgs.ActionToTake == FileAction.Ignore) 
+					if(fileWriteActionEventArgs.ActionToTake == FileAction.Skip) 
 					{
 						// Skipping a write-protected file stops the whole run, so later items are
 						// not generated.

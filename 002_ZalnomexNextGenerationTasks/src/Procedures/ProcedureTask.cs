@@ -33,7 +33,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 			param.KeyName = this.CodeDomProviderParamName;
 			param.Description = "Select your preferred language for the generated code";
 			param.IsRequired = true;
-			param.ListType = ListType.SingleChoice;
+			param.ListType = ListType.FixedList;
 			foreach (CodeDomProviderInfo provider in CodeDomProviderCollection.Instance)
 			{
 				param.List.Add(new TaskParameterListItem(provider.Key, provider.Name));
@@ -45,9 +45,9 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 
 		protected override void OnExecute()
 		{
-			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Information, "Generating procedure wrappers..."));
+			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Overview, "Generating procedure wrappers..."));
 
-			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Task, "Initializing..."));
+			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.PerformStep, "Initializing..."));
 			this.CreateCodeDomProvider();
 
 			// The table-name map is rebuilt on every run, so names never carry over from an
@@ -70,14 +70,14 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 					// map every result set to an empty table name.
 					this.CreateDataSet(procedure);
 
-					OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Task, "Creating " + procedure.NameSafe + " wrapper..."));
+					OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.PerformStep, "Creating " + procedure.NameSafe + " wrapper..."));
 					this.CreateBaseClass(procedure);
 					this.CreateUserClass(procedure);
 				}
 			}
 			this.CreateProject();
 
-			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Task, "Finishing up..."));
+			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.PerformStep, "Finishing up..."));
 
 		}
 
@@ -94,7 +94,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 			// An existing ProcedureObject file is kept as it is. Because the method returns here,
 			// the shared expression fields it would set stay null for this run.
 			if (File.Exists(outputFile)) return;
-			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Task, "Creating base ProcedureObject..."));
+			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.PerformStep, "Creating base ProcedureObject..."));
 
 			// first create the CodeDom for the ProcedureObject
 			CodeCompileUnit procClassUnit = this.CreateCompileUnit();
@@ -560,8 +560,8 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 				// comes back through the SELECT that is generated below, not as a parameter. Every
 				// other parameter, including a procedure's return value, gets a field.
 				if (param.ParameterType != ProcedureParameterType.ReturnValue ||
-					procedure.ProcedureType != ProcedureType.TableFunction &&
-					procedure.ProcedureType != ProcedureType.StoredFunction)
+					procedure.ProcedureType != ProcedureType.FuncTable &&
+					procedure.ProcedureType != ProcedureType.FuncScalar)
 				{
 					string memberName = CreateSafeName("m_" + param.Name);
 					CodeMemberField memberField = new CodeMemberField(typeof(IDataParameter), memberName);
@@ -569,7 +569,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 
 					// Only the input-style parameters of functions are joined into the argument
 					// list of the SELECT text. For example, parameters @a and @b give "@a, @b".
-					if (procedure.ProcedureType != ProcedureType.Text && param.ParameterType != ProcedureParameterType.ReturnValue)
+					if (procedure.ProcedureType != ProcedureType.Proc && param.ParameterType != ProcedureParameterType.ReturnValue)
 					{
 						if (sbParams.Length > 0) sbParams.Append(", ");
 						sbParams.Append(param.Name);
@@ -615,7 +615,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 					// Input and Unknown parameters keep the provider's default direction. Any
 					// other type is mapped onto ParameterDirection by its enum name, so the member
 					// names of the two enums must match.
-					if (param.ParameterType != ProcedureParameterType.In && param.ParameterType != ProcedureParameterType.Unknown)
+					if (param.ParameterType != ProcedureParameterType.Input && param.ParameterType != ProcedureParameterType.Unknown)
 					{
 						constructorStatements.Add(new CodeAssignStatement(
 							new CodePropertyReferenceExpression(
@@ -631,19 +631,19 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 			comment.Add(paramConstructor, "Creates a new instance of the " + procClass.Name + " class");
 			switch (procedure.ProcedureType)
 			{
-				case ProcedureType.StoredFunction:
+				case ProcedureType.FuncScalar:
 					// For a stored function the emitted text is, for example, SELECT
 					// [dbo].[fnTotal](@a, @b), run as plain text.
 					paramConstructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeVariableReferenceExpression("Command"), "CommandText"),
 													new CodePrimitiveExpression(String.Format("SELECT [{0}].[{1}]({2})", procedure.Schema, procedure.Name, sbParams.ToString()))));
 					break;
-				case ProcedureType.TableFunction:
+				case ProcedureType.FuncTable:
 					// A table function is emitted without a schema prefix, for example SELECT *
 					// FROM [fnRows](@a).
 					paramConstructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeVariableReferenceExpression("Command"), "CommandText"),
 													new CodePrimitiveExpression(String.Format("SELECT * FROM [{0}]({1})", procedure.Name, sbParams.ToString()))));
 					break;
-				case ProcedureType.Text:
+				case ProcedureType.Proc:
 					paramConstructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(new CodeVariableReferenceExpression("Command"), "CommandText"),
 													new CodePrimitiveExpression(procedure.Name)));
 					break;
@@ -652,7 +652,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 					// that follow.
 					throw new ArgumentOutOfRangeException("ProcedureType", procedure.ProcedureType, "Unknown procedure type");
 			}
-			if (procedure.ProcedureType != ProcedureType.Text)
+			if (procedure.ProcedureType != ProcedureType.Proc)
 			{
 				// Both function kinds are run as SQL text, replacing the StoredProcedure type set
 				// in the ProcedureObject constructor.
@@ -703,7 +703,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 			dbConnectionConstructor.Statements.Add(new CodeMethodInvokeExpression(thisClass, "UseConnectionAndTransaction",
 												   new CodeVariableReferenceExpression("dbConnection")));
 
-			if (procedure.ResultSetType == ResultSetType.XmlResult)
+			if (procedure.ResultSetType == ResultSetType.Xml)
 			{
 
 				// XML ExecuteReader
@@ -735,13 +735,13 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 			// ExecuteScalar
 			string returnTypeName = "System.Object";
 
-			if (procedure.ResultSetType == ResultSetType.NoResultSet)
+			if (procedure.ResultSetType == ResultSetType.None)
 			{
-				// NoResultSet still reads ResultSets[0].Columns[0], so this branch needs at least
+				// None still reads ResultSets[0].Columns[0], so this branch needs at least
 				// one result set with one column; otherwise indexing throws.
 				returnTypeName = "System." + procedure.ResultSets[0].Columns[0].DataTypeCLR;
 			}
-			else if (procedure.ProcedureType == ProcedureType.StoredFunction)
+			else if (procedure.ProcedureType == ProcedureType.FuncScalar)
 			{
 				foreach (IProcedureParameter param in procedure.Parameters)
 				{
@@ -830,7 +830,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 		{
 			if (procedure.ResultSets.Count == 0) return;
 
-			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.Task, "Creating DataSet for " + procedure.Name + "..."));
+			OnStatusMessage(new StatusMessageEventArgs(StatusMessageCategory.PerformStep, "Creating DataSet for " + procedure.Name + "..."));
 			DataSet ds = new DataSet(procedure.NameSafe + "DataSet");
 			Hashtable tableList = new Hashtable();
 			foreach (IResultSet resultSet in procedure.ResultSets)
