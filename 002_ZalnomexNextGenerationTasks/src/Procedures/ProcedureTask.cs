@@ -763,7 +763,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 						new CodeMethodInvokeExpression(new CodeVariableReferenceExpression("cmd"), "ExecuteScalar"))));
 			procClass.Members.Add(execScalarMethod);
 
-			Directory.CreateDirectory(this.OutputFolder + @"Base\");
+			Directory.CreateDirectory(Path.Combine(this.OutputFolder, "Base"));
 
 			string filename = this.GetOutputFilename("Base", procedure.NameSafe + "ProcedureBase");
 			using (StreamWriter writer = new StreamWriter(filename))
@@ -900,7 +900,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 					table.Columns.Add(column);
 				}
 			}
-			string xsdName = Path.Combine(OutputFolder, String.Format("DataSets\\{0}.xsd", procedure.NameSafe + "DataSet"));
+			string xsdName = Path.Combine(OutputFolder, "DataSets", procedure.NameSafe + "DataSet.xsd");
 			Directory.CreateDirectory(Path.GetDirectoryName(xsdName));
 			ds.WriteXmlSchema(xsdName);
 
@@ -958,7 +958,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 
 			// The Common reference is always a .csproj file, whatever the language of this
 			// project.
-			VisualStudioProject commonProject = VisualStudioProject.Create("Common\\Common.csproj");
+			VisualStudioProject commonProject = VisualStudioProject.Create(Path.Combine("Common", "Common.csproj"));
 			project.AddProjectReference(commonProject);
 			commonProject.Save();
 
