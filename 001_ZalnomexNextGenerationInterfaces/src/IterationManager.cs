@@ -18,7 +18,7 @@ namespace Zalnomex.NextGeneration.Interfaces
 		/// </summary>
 		private double m_PercentCurrent;
 		/// <summary>
-		/// Rounded gap between the target step and the step already reached.
+		/// Rounded gap between the target step and the step reached when the pass started.
 		/// </summary>
 		private double m_PositionDiffRounded;
 		/// <summary>
@@ -70,9 +70,13 @@ namespace Zalnomex.NextGeneration.Interfaces
 			{
 				return false;
 			}
-			//Get the percent complete
-			m_PercentCurrent = m_Manager.IterationCurrent / m_Manager.IterationCount * m_Manager.StepCount;
-			m_PositionDiffRounded = Math.Round(m_PercentCurrent - m_Manager.StepCurrent);
+			//Get the percent complete, and the gap once at the start of the pass, since each
+			//step moves StepCurrent
+			if(m_AmountMoved == 0)
+			{
+				m_PercentCurrent = m_Manager.IterationCurrent / m_Manager.IterationCount * m_Manager.StepCount;
+				m_PositionDiffRounded = Math.Round(m_PercentCurrent - m_Manager.StepCurrent);
+			}
 
 			// Steps one at a time until it has caught up with the gap, so a foreach over the
 			// manager yields once per step that is due.

@@ -378,7 +378,6 @@ namespace Zalnomex.NextGeneration.Tasks
 					switch(m_OverwritePromptAction) 
 					{
 						case FileOverwritePromptAction.Overwrite:
-							writeOutputFile = false;
 							useWriteProtectionOverride = false;
 							break;
 						case FileOverwritePromptAction.OverwriteWhenWriteProtected:

@@ -94,5 +94,22 @@ namespace Zalnomex.NextGeneration.Tests
 			File.WriteAllText(file, "x");
 			File.Delete(file);
 		}
+
+		[Fact]
+		public void IterationManagerFullRunYieldsStepCountSteps()
+		{
+			IterationManager manager = new IterationManager(3, 10);
+			int steps = 0;
+			for(int i = 0; i < 3; i++)
+			{
+				manager.IncrementIterationCurrent();
+				foreach(object percent in manager)
+				{
+					steps++;
+				}
+			}
+			Assert.Equal(10, steps);
+			Assert.Equal(11, manager.StepCurrent);
+		}
 	}
 }

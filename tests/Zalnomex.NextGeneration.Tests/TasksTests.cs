@@ -81,6 +81,15 @@ namespace Zalnomex.NextGeneration.Tests
 		}
 
 		[Fact]
+		public void XslTransformRewritesExistingFileUnderOverwriteWithoutPrompt()
+		{
+			Directory.CreateDirectory(this.Out("Tables"));
+			File.WriteAllText(this.Out("Tables/Orders.txt"), "old");
+			Assert.Equal(0, this.Run(this.Transform("Overwrite"), answers: "n\n"));
+			Assert.Equal("Table dbo.Orders (by Zalnomex)" + Environment.NewLine, File.ReadAllText(this.Out("Tables/Orders.txt")));
+		}
+
+		[Fact]
 		public void ProcedureTaskWritesWrappersDataSetAndProject()
 		{
 			Assert.Equal(0, this.Run(Task("Procedures.ProcedureTask"), "<Setting Key=\"CodeDomProviderForProcedures\" Value=\"CSharp\" />"));
