@@ -137,8 +137,8 @@ namespace Zalnomex.NextGeneration.Interfaces
 				if(m_List.ContainsKey(key) == true)
 				{
 					// Equality is checked first so writing an unchanged value raises no event; a
-					// stored null throws here.
-					if(m_List[key].Equals(value) == false)
+					// stored null compares without throwing.
+					if(object.Equals(m_List[key], value) == false)
 					{
 						TraceWriter.Verbose("ProjectSettingCollection", "this[].set", "ValueModified: " + key);
 						m_List[key] = value;

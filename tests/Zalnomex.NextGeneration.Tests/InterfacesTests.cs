@@ -53,6 +53,9 @@ namespace Zalnomex.NextGeneration.Tests
 			settings["a"] = "3";
 			Assert.Equal(3, changes);
 			Assert.Equal(new object[] { "a", "b" }, new ArrayList(settings.Keys).ToArray());
+			settings["c"] = null;
+			settings["c"] = "4";
+			Assert.Equal("4", settings["c"]);
 			Assert.Equal("dflt", settings["missing", "dflt"]);
 			Assert.Equal(string.Empty, settings["missing"]);
 		}
