@@ -58,9 +58,9 @@ namespace Zalnomex.NextGeneration.Tasks
 
 			// Create directory if needed
 			string destFolder = Path.GetDirectoryName(destPath);
-			// For a bare file name GetDirectoryName returns an empty string, and CreateDirectory
-			// throws on that.
-			if (!Directory.Exists(destFolder))
+			// For a bare file name GetDirectoryName returns an empty string: the file goes to the
+			// current folder, and no folder is created.
+			if (destFolder.Length > 0 && !Directory.Exists(destFolder))
 			{
 				Directory.CreateDirectory(destFolder);
 			}

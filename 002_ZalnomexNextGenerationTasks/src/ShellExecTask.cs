@@ -50,9 +50,9 @@ namespace Zalnomex.NextGeneration.Tasks
 						this.m_Command = setting.Value;
 						break;
 					case "waitforprocesstofinish":
-						// XmlConvert accepts only "true", "false", "1" or "0" and throws on
-						// anything else.
-						this.m_WaitForProcessToFinish = System.Xml.XmlConvert.ToBoolean(setting.Value);
+						// Lowercased first because XmlConvert accepts only "true", "false", "1"
+						// or "0" and throws on anything else.
+						this.m_WaitForProcessToFinish = System.Xml.XmlConvert.ToBoolean(setting.Value.ToLower());
 						break;
 					case "windowstyle":
 						try
@@ -98,6 +98,8 @@ namespace Zalnomex.NextGeneration.Tasks
 			// With no wait, the process keeps running while later tasks start.
 			if (waitForFinish)
 				process.WaitForExit();
+			// Closing frees the process handle; a process that was not waited for keeps running.
+			process.Close();
 		}
 	}
 }

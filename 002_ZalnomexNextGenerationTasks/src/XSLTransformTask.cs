@@ -143,92 +143,98 @@ namespace Zalnomex.NextGeneration.Tasks
 			// With no resolver, external entities and DTDs in the stylesheet are not fetched while
 			// scanning.
 			variableReader.XmlResolver = null;
-			string variableName;
-			string variableValue;
+			try
+			{
+				string variableName;
+				string variableValue;
 			
-			//skip ahead to the first comment
-			while(variableReader.NodeType != XmlNodeType.Comment && !variableReader.EOF)
-			{
-				variableReader.Read();
-			}
-
-			// Despite its name, the flag is true while scanning continues and becomes false once a
-			// template element is reached.
-			while(doneLookingForVariables && !variableReader.EOF)
-			{
-				string commentValue = variableReader.Value;
-				string[] arrVariable = commentValue.Split('=');
-				variableName = arrVariable[0].Trim();
-				// A comment without '=' declares nothing and is passed over; text after a second
-				// '=' is dropped.
-				if(arrVariable.GetUpperBound(0) > 0)
+				//skip ahead to the first comment
+				while(variableReader.NodeType != XmlNodeType.Comment && !variableReader.EOF)
 				{
-					variableValue = arrVariable[1].Trim();
-					// One surrounding double quote is stripped from each end, so Folder = "Out"
-					// yields Out.
-					if(variableValue.StartsWith("\""))
-					{
-						variableValue = variableValue.Remove(0, 1);
-					}
-					if(variableValue.EndsWith("\""))
-					{
-						variableValue = variableValue.Remove(variableValue.Length - 1, 1);
-					}
-					switch(variableName)
-					{
-						case "Folder":
-							if(m_SubFolder.Length == 0)
-							{
-								m_SubFolder = variableValue;
-							}
-							break;
-						case "FileName":
-							if(m_FileNameTemplate.Length == 0)
-							{
-								m_FileNameTemplate = variableValue;
-							}
-							break;
-						case "Encoding":
-							// Unrecognised encoding names leave the current encoding unchanged.
-							switch(variableValue.ToLower())
-							{
-								case "ascii":
-									m_FileEncoding = Encoding.ASCII;
-									break;
-								case "bigendianunicode":
-                   m_FileEncoding = Encoding.BigEndianUnicode;
-                   break;
-							  case "default":
-									m_FileEncoding = Encoding.Default;
-									break;
-								case "unicode":
-                   m_FileEncoding = Encoding.Unicode;
-                   break;
-								case "utf-7":
-									m_FileEncoding = Encoding.UTF7;
-									break;
-								case "utf-8":
-									m_FileEncoding = Encoding.UTF8;
-									break;
-							} 
-							break;
-					}
-				}
-				
-				//keep parsing until we get to the next comment or the first template
-				variableReader.Read();
-				while(doneLookingForVariables && variableReader.NodeType != XmlNodeType.Comment && !variableReader.EOF)
-				{
-					if(variableReader.Name == "xsl:template"
-						&& variableReader.NodeType == XmlNodeType.Element
-						&& !variableReader.EOF)
-					{
-						doneLookingForVariables = false;
-					}
 					variableReader.Read();
 				}
+
+				// Despite its name, the flag is true while scanning continues and becomes false once a
+				// template element is reached.
+				while(doneLookingForVariables && !variableReader.EOF)
+				{
+					string commentValue = variableReader.Value;
+					string[] arrVariable = commentValue.Split('=');
+					variableName = arrVariable[0].Trim();
+					// A comment without '=' declares nothing and is passed over; text after a second
+					// '=' is dropped.
+					if(arrVariable.GetUpperBound(0) > 0)
+					{
+						variableValue = arrVariable[1].Trim();
+						// One surrounding double quote is stripped from each end, so Folder = "Out"
+						// yields Out.
+						if(variableValue.StartsWith("\""))
+						{
+							variableValue = variableValue.Remove(0, 1);
+						}
+						if(variableValue.EndsWith("\""))
+						{
+							variableValue = variableValue.Remove(variableValue.Length - 1, 1);
+						}
+						switch(variableName)
+						{
+							case "Folder":
+								if(m_SubFolder.Length == 0)
+								{
+									m_SubFolder = variableValue;
+								}
+								break;
+							case "FileName":
+								if(m_FileNameTemplate.Length == 0)
+								{
+									m_FileNameTemplate = variableValue;
+								}
+								break;
+							case "Encoding":
+								// Unrecognised encoding names leave the current encoding unchanged.
+								switch(variableValue.ToLower())
+								{
+									case "ascii":
+										m_FileEncoding = Encoding.ASCII;
+										break;
+									case "bigendianunicode":
+	                   m_FileEncoding = Encoding.BigEndianUnicode;
+	                   break;
+								  case "default":
+										m_FileEncoding = Encoding.Default;
+										break;
+									case "unicode":
+	                   m_FileEncoding = Encoding.Unicode;
+	                   break;
+									case "utf-7":
+										m_FileEncoding = Encoding.UTF7;
+										break;
+									case "utf-8":
+										m_FileEncoding = Encoding.UTF8;
+										break;
+								} 
+								break;
+						}
+					}
+				
+					//keep parsing until we get to the next comment or the first template
+					variableReader.Read();
+					while(doneLookingForVariables && variableReader.NodeType != XmlNodeType.Comment && !variableReader.EOF)
+					{
+						if(variableReader.Name == "xsl:template"
+							&& variableReader.NodeType == XmlNodeType.Element
+							&& !variableReader.EOF)
+						{
+							doneLookingForVariables = false;
+						}
+						variableReader.Read();
+					}
+				}
 			}
-			variableReader.Close();
+			finally
+			{
+				variableReader.Close();
+			}
 		}
 
 		private string CreateFileActionMessage(string fileName, string status, string usersOptions, string templateFileName, string taskSetName) 
@@ -327,178 +333,184 @@ namespace Zalnomex.NextGeneration.Tasks
 			// Change to the directory of the parent task set
 			FolderHelper.SetCurrentFolder(Path.GetDirectoryName(base.m_ParentTaskSet.FileName.ResolvedValue));
 
-			// Checked after the folder change, so a relative stylesheet path resolves against the
-			// task set's folder.
-			if (!File.Exists(m_StylesheetFileName))
+			try
 			{
-				throw new FileNotFoundException("Could not find XSL Stylesheet file\n" + m_StylesheetFileName, m_StylesheetFileName);
-			}
-
-			// Read the whole header of m_StylesheetFileName
-			// The first comments should declare some variables (Folder, FileName and encoding)
-			LoadStylesheetVariables();
-     
-			TraceWriter.Verbose("TransformXslItem", "Transform", "m_StylesheetFileName='" + m_StylesheetFileName + "' XPath='" + m_XPathExpression + "'");
-
-			// make sure the directory exists
-			Directory.CreateDirectory(OutputFolder);
-      
-			XmlDocument xmlData = new XmlDocument();
-			xmlData.XmlResolver = null;
-			xmlData.Load(schemaFile);
-			XmlElement documentElement = xmlData.DocumentElement;
-			XPathNavigator nav = documentElement.CreateNavigator();
-			XPathExpression exprSelectItems = nav.Compile(m_XPathExpression);
-
-			XslTransform myTransformer = new XslTransform();
-			myTransformer.Load(m_StylesheetFileName);
-			XPathNodeIterator itemOrUserDefinedInterfaceName = nav.Select(exprSelectItems);
-			bool writeOutputFile = true;
-			bool useWriteProtectionOverride = false;
-			StreamWriter outputFS = null;
-			while (itemOrUserDefinedInterfaceName.MoveNext())
-			{
-				// The file name template is a format string; {0} becomes the selected node's
-				// value, so "{0}.cs" with Orders gives Orders.cs under the output folder.
-				string outputFileName = String.Format(OutputFolder + m_FileNameTemplate, itemOrUserDefinedInterfaceName.Current.Value);
-				writeOutputFile = true;
-				FileWriteActionEventArgs fileWriteActionEventArgs = null;
-
-				FileAttributes fileAttributes = FileAttributes.Normal;
-				bool isFileReadOnly = false;
-				bool isFileWriteProtected = false;
-
-				if(File.Exists(outputFileName)) 
+				// Checked after the folder change, so a relative stylesheet path resolves against the
+				// task set's folder.
+				if (!File.Exists(m_StylesheetFileName))
 				{
-					fileAttributes = File.GetAttributes(outputFileName);
-					// The ReadOnly bit is the only write-protection tested.
-					isFileReadOnly = Convert.ToBoolean(fileAttributes & FileAttributes.ReadOnly);
-					isFileWriteProtected	= isFileReadOnly;	
-
-					switch(m_OverwritePromptAction) 
-					{
-						case FileOverwritePromptAction.Overwrite:
-							useWriteProtectionOverride = false;
-							break;
-						case FileOverwritePromptAction.OverwriteWhenWriteProtected:
-							useWriteProtectionOverride = isFileReadOnly;
-							//present dialog if useWriteProtectionOverride status is false.
-							statusMessage = CreateFileActionMessage(outputFileName, "cannot be written because it is write-protected", "You can either skip writing this file, or have the write-protection removed automatically and overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
-							break;
-						case FileOverwritePromptAction.Prompt: 
-							useWriteProtectionOverride = true;
-							if(isFileWriteProtected) 
-							{
-								statusMessage = CreateFileActionMessage(outputFileName, "already exists on disk and is write-protected", "You can either skip writing this file, or have the write-protection removed automatically and overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
-							}
-							else 
-							{
-								statusMessage = CreateFileActionMessage(outputFileName, "already exists on disk", "You can either skip writing this file, or overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
-							}
-							break;
-						default:
-							throw new ArgumentException("Unknown FileOverwritePromptAction Type: " + m_OverwritePromptAction, "FileOverwritePromptAction");
-					}
-
-					// The user is asked only when this flag is set; otherwise an existing file is
-					// overwritten without a prompt.
-					if(useWriteProtectionOverride) 
-					{
-						fileWriteActionEventArgs = OnFileWriteAction(outputFileName, statusMessage, m_StylesheetFileName, m_ParentTaskSet.Name);
-						if(fileWriteActionEventArgs.ActionToTake==FileAction.Skip) 
-						{
-							writeOutputFile = false;
-						}
-						else if(fileWriteActionEventArgs.ActionToTake == FileAction.Overwrite) 
-						{
-							FileHelper.MakeWritable(outputFileName);
-						}
-					}
+					throw new FileNotFoundException("Could not find XSL Stylesheet file\n" + m_StylesheetFileName, m_StylesheetFileName);
 				}
 
-				if(writeOutputFile) 
+				// Read the whole header of m_StylesheetFileName
+				// The first comments should declare some variables (Folder, FileName and encoding)
+				LoadStylesheetVariables();
+     
+				TraceWriter.Verbose("TransformXslItem", "Transform", "m_StylesheetFileName='" + m_StylesheetFileName + "' XPath='" + m_XPathExpression + "'");
+
+				// make sure the directory exists
+				Directory.CreateDirectory(OutputFolder);
+      
+				XmlDocument xmlData = new XmlDocument();
+				xmlData.XmlResolver = null;
+				xmlData.Load(schemaFile);
+				XmlElement documentElement = xmlData.DocumentElement;
+				XPathNavigator nav = documentElement.CreateNavigator();
+				XPathExpression exprSelectItems = nav.Compile(m_XPathExpression);
+
+				XslTransform myTransformer = new XslTransform();
+				myTransformer.Load(m_StylesheetFileName);
+				XPathNodeIterator itemOrUserDefinedInterfaceName = nav.Select(exprSelectItems);
+				bool writeOutputFile = true;
+				bool useWriteProtectionOverride = false;
+				StreamWriter outputFS = null;
+				while (itemOrUserDefinedInterfaceName.MoveNext())
 				{
-					//try to open the file until successful, or until the answer from the dialog is not to overwrite.
-					statusMessage = CreateFileActionMessage(outputFileName, "cannot be written because it is write-protected", "You can either skip writing this file, or have the write-protection removed automatically and overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
-					fileWriteActionEventArgs = new FileWriteActionEventArgs(outputFileName, statusMessage, m_StylesheetFileName, m_ParentTaskSet.Name);
-					fileWriteActionEventArgs.ActionToTake = FileAction.Retry;
-					// Opening is retried while the user chooses Overwrite, clearing the read-only
-					// flag each time; any other answer ends the loop.
-					while(fileWriteActionEventArgs.ActionToTake == FileAction.Retry) 
+					// The file name template is a format string; {0} becomes the selected node's
+					// value, so "{0}.cs" with Orders gives Orders.cs under the output folder.
+					string outputFileName = String.Format(OutputFolder + m_FileNameTemplate, itemOrUserDefinedInterfaceName.Current.Value);
+					writeOutputFile = true;
+					FileWriteActionEventArgs fileWriteActionEventArgs = null;
+
+					FileAttributes fileAttributes = FileAttributes.Normal;
+					bool isFileReadOnly = false;
+					bool isFileWriteProtected = false;
+
+					if(File.Exists(outputFileName)) 
 					{
-						try 
+						fileAttributes = File.GetAttributes(outputFileName);
+						// The ReadOnly bit is the only write-protection tested.
+						isFileReadOnly = Convert.ToBoolean(fileAttributes & FileAttributes.ReadOnly);
+						isFileWriteProtected	= isFileReadOnly;	
+
+						switch(m_OverwritePromptAction) 
 						{
-							outputFS = new StreamWriter(outputFileName, false, this.m_FileEncoding);
-							//Success, exit while loop.
-							fileWriteActionEventArgs.ActionToTake = FileAction.Overwrite;
+							case FileOverwritePromptAction.Overwrite:
+								useWriteProtectionOverride = false;
+								break;
+							case FileOverwritePromptAction.OverwriteWhenWriteProtected:
+								useWriteProtectionOverride = isFileReadOnly;
+								//present dialog if useWriteProtectionOverride status is false.
+								statusMessage = CreateFileActionMessage(outputFileName, "cannot be written because it is write-protected", "You can either skip writing this file, or have the write-protection removed automatically and overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
+								break;
+							case FileOverwritePromptAction.Prompt: 
+								useWriteProtectionOverride = true;
+								if(isFileWriteProtected) 
+								{
+									statusMessage = CreateFileActionMessage(outputFileName, "already exists on disk and is write-protected", "You can either skip writing this file, or have the write-protection removed automatically and overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
+								}
+								else 
+								{
+									statusMessage = CreateFileActionMessage(outputFileName, "already exists on disk", "You can either skip writing this file, or overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
+								}
+								break;
+							default:
+								throw new ArgumentException("Unknown FileOverwritePromptAction Type: " + m_OverwritePromptAction, "FileOverwritePromptAction");
 						}
-						catch (UnauthorizedAccessException) 
-						{						
-							//Failure, file is write-protected
+
+						// The user is asked only when this flag is set; otherwise an existing file is
+						// overwritten without a prompt.
+						if(useWriteProtectionOverride) 
+						{
 							fileWriteActionEventArgs = OnFileWriteAction(outputFileName, statusMessage, m_StylesheetFileName, m_ParentTaskSet.Name);
-							if(fileWriteActionEventArgs.ActionToTake == FileAction.Overwrite) 
+							if(fileWriteActionEventArgs.ActionToTake==FileAction.Skip) 
+							{
+								writeOutputFile = false;
+							}
+							else if(fileWriteActionEventArgs.ActionToTake == FileAction.Overwrite) 
 							{
 								FileHelper.MakeWritable(outputFileName);
-								fileWriteActionEventArgs.ActionToTake = FileAction.Retry;
 							}
 						}
 					}
-					
-					if(fileWriteActionEventArgs.ActionToTake == FileAction.Skip) 
-					{
-						// Skipping a write-protected file stops the whole run, so later items are
-						// not generated.
-						break;
-					} 
 
-					try 
+					if(writeOutputFile) 
 					{
-						XsltArgumentList argList = new XsltArgumentList();
-						argList.AddParam("ObjectName", String.Empty, itemOrUserDefinedInterfaceName.Current.Value);
-					
-						foreach(DictionaryEntry entry in m_Project.Settings) 
+						//try to open the file until successful, or until the answer from the dialog is not to overwrite.
+						statusMessage = CreateFileActionMessage(outputFileName, "cannot be written because it is write-protected", "You can either skip writing this file, or have the write-protection removed automatically and overwrite the file in its current location.", m_StylesheetFileName, m_ParentTaskSet.Name);
+						fileWriteActionEventArgs = new FileWriteActionEventArgs(outputFileName, statusMessage, m_StylesheetFileName, m_ParentTaskSet.Name);
+						fileWriteActionEventArgs.ActionToTake = FileAction.Retry;
+						// Opening is retried while the user chooses Overwrite, clearing the read-only
+						// flag each time; any other answer ends the loop.
+						while(fileWriteActionEventArgs.ActionToTake == FileAction.Retry) 
 						{
-							// Boolean settings are passed in lowercase so stylesheets can compare
-							// them against 'true' and 'false'.
-							if(entry.Value.GetType()==typeof(bool)) 
+							try 
 							{
-								argList.AddParam(entry.Key.ToString(), String.Empty, entry.Value.ToString().ToLower());
+								outputFS = new StreamWriter(outputFileName, false, this.m_FileEncoding);
+								//Success, exit while loop.
+								fileWriteActionEventArgs.ActionToTake = FileAction.Overwrite;
 							}
-							else 
-							{
-								argList.AddParam(entry.Key.ToString(), string.Empty, entry.Value.ToString());
+							catch (UnauthorizedAccessException) 
+							{						
+								//Failure, file is write-protected
+								fileWriteActionEventArgs = OnFileWriteAction(outputFileName, statusMessage, m_StylesheetFileName, m_ParentTaskSet.Name);
+								if(fileWriteActionEventArgs.ActionToTake == FileAction.Overwrite) 
+								{
+									FileHelper.MakeWritable(outputFileName);
+									fileWriteActionEventArgs.ActionToTake = FileAction.Retry;
+								}
 							}
 						}
+					
+						if(fileWriteActionEventArgs.ActionToTake == FileAction.Skip) 
+						{
+							// Skipping a write-protected file stops the whole run, so later items are
+							// not generated.
+							break;
+						} 
 
-						StringWriter sw = new StringWriter();
-						// The whole schema document is transformed for each item; the ObjectName
-						// parameter tells the stylesheet which item is current.
-						myTransformer.Transform(documentElement, argList, sw, new XmlUrlResolver());
-						string filecontents = sw.ToString();
-						// Surrounding whitespace is trimmed and exactly one newline appended, so
-						// each file ends with a single line break.
-						filecontents = filecontents.Trim();
-						filecontents = filecontents + Environment.NewLine;
-						//write the whole string
-						outputFS.Write(filecontents);
-					}
-					catch(XsltCompileException e)
-					{
-						throw e;
-					}
-					catch (Exception exc) 
-					{	//Catch any other errors such as XSLT problems.
-						throw exc;
-					}
-					finally 
-					{
-						// The writer is closed even when the transform throws, so the file handle
-						// is not left open.
-						outputFS.Close();
+						try 
+						{
+							XsltArgumentList argList = new XsltArgumentList();
+							argList.AddParam("ObjectName", String.Empty, itemOrUserDefinedInterfaceName.Current.Value);
+					
+							foreach(DictionaryEntry entry in m_Project.Settings) 
+							{
+								// Boolean settings are passed in lowercase so stylesheets can compare
+								// them against 'true' and 'false'.
+								if(entry.Value.GetType()==typeof(bool)) 
+								{
+									argList.AddParam(entry.Key.ToString(), String.Empty, entry.Value.ToString().ToLower());
+								}
+								else 
+								{
+									argList.AddParam(entry.Key.ToString(), string.Empty, entry.Value.ToString());
+								}
+							}
+
+							StringWriter sw = new StringWriter();
+							// The whole schema document is transformed for each item; the ObjectName
+							// parameter tells the stylesheet which item is current.
+							myTransformer.Transform(documentElement, argList, sw, new XmlUrlResolver());
+							string filecontents = sw.ToString();
+							// Surrounding whitespace is trimmed and exactly one newline appended, so
+							// each file ends with a single line break.
+							filecontents = filecontents.Trim();
+							filecontents = filecontents + Environment.NewLine;
+							//write the whole string
+							outputFS.Write(filecontents);
+						}
+						catch(XsltCompileException e)
+						{
+							throw e;
+						}
+						catch (Exception exc) 
+						{	//Catch any other errors such as XSLT problems.
+							throw exc;
+						}
+						finally 
+						{
+							// The writer is closed even when the transform throws, so the file handle
+							// is not left open.
+							outputFS.Close();
+						}
 					}
 				}
 			}
-			FolderHelper.ChangeToPreviousFolder();
+			finally
+			{
+				FolderHelper.ChangeToPreviousFolder();
+			}
 		}
 	}
 }

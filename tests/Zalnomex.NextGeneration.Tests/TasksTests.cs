@@ -17,6 +17,7 @@ namespace Zalnomex.NextGeneration.Tests
 	public class TasksTests : IDisposable
 	{
 		private readonly string m_Folder = Path.Combine(Path.GetTempPath(), "zng-" + Guid.NewGuid().ToString("N"));
+		private readonly string m_PreviousFolder = Environment.CurrentDirectory;
 
 		public TasksTests()
 		{
@@ -34,6 +35,7 @@ namespace Zalnomex.NextGeneration.Tests
 
 		public void Dispose()
 		{
+			Directory.SetCurrentDirectory(this.m_PreviousFolder);
 			Directory.Delete(this.m_Folder, true);
 		}
 
@@ -96,6 +98,7 @@ namespace Zalnomex.NextGeneration.Tests
 			Assert.Contains("abstract class ProcedureObject", File.ReadAllText(this.Out("Base/ProcedureObject.cs")));
 			Assert.Contains("this.AddParameter(\"@CustomerName\", System.Data.SqlDbType.NVarChar, 50)", File.ReadAllText(this.Out("Base/GetOrderProcedureBase.cs")));
 			Assert.Contains("class GetOrderProcedure : GetOrderProcedureBase", File.ReadAllText(this.Out("GetOrderProcedure.cs")));
+			Assert.Contains("public virtual object ExecuteScalar()", File.ReadAllText(this.Out("Base/DeleteOrderProcedureBase.cs")));
 			Assert.Contains("class GetOrderDataSet", File.ReadAllText(this.Out("DataSets/GetOrderDataSet.cs")));
 			Assert.Contains("CustomerName", File.ReadAllText(this.Out("DataSets/GetOrderDataSet.xsd")));
 			string project = File.ReadAllText(this.Out("Procedures.csproj"));
@@ -120,13 +123,16 @@ namespace Zalnomex.NextGeneration.Tests
 			Assert.Equal(0, this.Run(Task("FileCopyTask", "Source", this.Out("source.txt"), "Destination", "${env:ZNG_COPY_FOLDER}/copies/copy.txt")
 				+ Task("FileCopyTask", "Source", this.Out("source.txt"), "Destination", this.Out("kept.txt"), "OverwritePromptAction", "IfNotExists")));
 			Assert.Equal("new", File.ReadAllText(Path.Combine(this.m_Folder, "copies/copy.txt")));
+			Directory.SetCurrentDirectory(this.m_Folder);
+			Assert.Equal(0, this.Run(Task("FileCopyTask", "Source", this.Out("source.txt"), "Destination", "bare.txt")));
+			Assert.Equal("new", File.ReadAllText(Path.Combine(this.m_Folder, "bare.txt")));
 			Assert.Equal("old", File.ReadAllText(this.Out("kept.txt")));
 		}
 
 		[Fact]
 		public void ShellExecTaskRunsCommandInOutputFolder()
 		{
-			Assert.Equal(0, this.Run(Task("ShellExecTask", "Command", "touch", "Arguments", "made.txt", "WaitForProcessToFinish", "true")));
+			Assert.Equal(0, this.Run(Task("ShellExecTask", "Command", "touch", "Arguments", "made.txt", "WaitForProcessToFinish", "True")));
 			Assert.True(File.Exists(this.Out("made.txt")));
 		}
 
@@ -165,6 +171,11 @@ namespace Zalnomex.NextGeneration.Tests
 			string solution = File.ReadAllText(this.Out("All.sln"));
 			Assert.Contains("Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"App\", \"App.csproj\", \"" + guid + "\"", solution);
 			Assert.DoesNotContain("Missing", solution);
+			Assert.Equal(0, this.Run(Task("VisualStudio.CreateSolutionTask", "FileName", "All.sln", "Project", "App.csproj")));
+			Assert.Equal(this.m_PreviousFolder, Environment.CurrentDirectory);
+			Assert.Equal(1, this.Run(Task("VisualStudio.CreateSolutionTask", "FileName", "Notes.sln", "Project", "Notes.txt")));
+			Assert.Equal(this.m_PreviousFolder, Environment.CurrentDirectory);
+			Assert.StartsWith("Microsoft Visual Studio Solution File", File.ReadAllText(this.Out("Notes.sln")));
 		}
 
 		[Fact]

@@ -735,10 +735,10 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 			// ExecuteScalar
 			string returnTypeName = "System.Object";
 
-			if (procedure.ResultSetType == ResultSetType.None)
+			if (procedure.ResultSetType == ResultSetType.None && procedure.ResultSets.Count > 0)
 			{
-				// None still reads ResultSets[0].Columns[0], so this branch needs at least
-				// one result set with one column; otherwise indexing throws.
+				// None still reads ResultSets[0].Columns[0] when the procedure has a result set,
+				// so that result set needs at least one column; otherwise indexing throws.
 				returnTypeName = "System." + procedure.ResultSets[0].Columns[0].DataTypeCLR;
 			}
 			else if (procedure.ProcedureType == ProcedureType.FuncScalar)
@@ -945,6 +945,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 				default:
 					// For an unknown language, no project is written. This return happens before
 					// any project file is created.
+					FolderHelper.ChangeToPreviousFolder();
 					return;
 			}
 
@@ -952,7 +953,11 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 				Path.Combine(this.OutputFolder, "Procedures" + ext);
 			// An existing project file is left untouched, so procedures selected later are not
 			// added to it.
-			if (File.Exists(outputPath)) return;
+			if (File.Exists(outputPath))
+			{
+				FolderHelper.ChangeToPreviousFolder();
+				return;
+			}
 
 			VisualStudioProject project = VisualStudioProject.Create(outputPath);
 

@@ -57,6 +57,7 @@ namespace Zalnomex.NextGeneration.Tasks.VisualStudio
 				{
 					case ".csproj":
 					case ".vbproj":
+					case ".vjsproj":
 						referencedProject = VisualStudioProject.Create(referenceFilePath);
 						vsproject.AddProjectReference(referencedProject);
 						// Saving the referenced project keeps a ProjectGuid generated during its

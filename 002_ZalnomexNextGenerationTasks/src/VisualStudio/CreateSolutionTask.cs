@@ -51,30 +51,39 @@ namespace Zalnomex.NextGeneration.Tasks.VisualStudio
 			// An existing solution is never rewritten, so projects added later are not listed in
 			// it.
 			if (System.IO.File.Exists(this.m_SolutionFileName))
+			{
+				FolderHelper.ChangeToPreviousFolder();
 				return;
+			}
 
 			System.IO.StreamWriter writer;
 			writer = new System.IO.StreamWriter(this.m_SolutionFileName, false, System.Text.Encoding.ASCII);
-			writer.WriteLine("Microsoft Visual Studio Solution File, Format Version 7.00");
-
-			foreach (string filename in this.m_ProjectFileNameList)
+			try
 			{
-				// Create builds a new in-memory project when the file is missing, so the Exists
-				// check below keeps such projects out of the solution.
-				VisualStudioProject vsproject = VisualStudioProject.Create(filename);
-				if (System.IO.File.Exists(vsproject.FileName))
-				{
-					// Saving writes any ProjectGuid generated during load, so the GUID listed in
-					// the solution matches the project file.
-					vsproject.Save();
+				writer.WriteLine("Microsoft Visual Studio Solution File, Format Version 7.00");
 
-					writer.WriteLine("Project(\"{0}\") = \"{1}\", \"{2}\", \"{3}\"",
-						vsproject.ProjectTypeGuid, vsproject.Name, vsproject.FileName, vsproject.Guid);
-					writer.WriteLine("EndProject");
+				foreach (string filename in this.m_ProjectFileNameList)
+				{
+					// Create builds a new in-memory project when the file is missing, so the Exists
+					// check below keeps such projects out of the solution.
+					VisualStudioProject vsproject = VisualStudioProject.Create(filename);
+					if (System.IO.File.Exists(vsproject.FileName))
+					{
+						// Saving writes any ProjectGuid generated during load, so the GUID listed in
+						// the solution matches the project file.
+						vsproject.Save();
+
+						writer.WriteLine("Project(\"{0}\") = \"{1}\", \"{2}\", \"{3}\"",
+							vsproject.ProjectTypeGuid, vsproject.Name, vsproject.FileName, vsproject.Guid);
+						writer.WriteLine("EndProject");
+					}
 				}
 			}
-			writer.Close();
-			FolderHelper.ChangeToPreviousFolder();
+			finally
+			{
+				writer.Close();
+				FolderHelper.ChangeToPreviousFolder();
+			}
 		}
 	}
 }

@@ -95,9 +95,10 @@ namespace Zalnomex.NextGeneration.Tasks.VisualStudio
 
 		private XmlNode GetReferenceByName(string referenceName)
 		{
-			// The name is placed inside single quotes without escaping, so a name containing an
-			// apostrophe breaks the query.
-			return m_ProjectXmlDoc.SelectSingleNode(this.ProjectXPath + "/Build/References/Reference[@Name='" + referenceName + "']");
+			// XPath has no escape inside a literal, so a name containing an apostrophe is placed
+			// inside double quotes instead.
+			string quote = referenceName.IndexOf('\'') == -1 ? "'" : "\"";
+			return m_ProjectXmlDoc.SelectSingleNode(this.ProjectXPath + "/Build/References/Reference[@Name=" + quote + referenceName + quote + "]");
 		}
 
 		private XmlNode GetReferenceParentNode()
