@@ -173,7 +173,7 @@ namespace Zalnomex.NextGeneration.Interfaces
 		/// <returns></returns>
 		public IEnumerator GetEnumerator()
 		{
-			return (IEnumerator)m_List.GetEnumerator();
+			return m_List.GetEnumerator();
 		}
 		#endregion
 

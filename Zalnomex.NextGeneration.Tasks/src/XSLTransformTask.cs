@@ -101,7 +101,7 @@ namespace Zalnomex.NextGeneration.Tasks
 				      {
 				      	if(listNode.Attributes != null)
 				      	{
-					      	XmlAttribute attribute = (XmlAttribute) listNode.Attributes["Value"];
+					      	XmlAttribute attribute = listNode.Attributes["Value"];
 					      	if(attribute != null)
 					      	{
 					      		string	displayText = GetParameterValue(listNode, "DisplayText", attribute.Value);
@@ -123,7 +123,7 @@ namespace Zalnomex.NextGeneration.Tasks
 			{
 				return defaultValue;
 			}
-			XmlAttribute	attribute =  (XmlAttribute) nodeCurrent.Attributes[attributeName];
+			XmlAttribute	attribute =  nodeCurrent.Attributes[attributeName];
 			if(attribute == null || attribute.Value.Length == 0)
 			{
 				return defaultValue;

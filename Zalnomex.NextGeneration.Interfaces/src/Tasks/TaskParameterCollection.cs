@@ -338,7 +338,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		/// <param name="index">The index.</param>
 		public void CopyTo(TaskParameter[] array, int index)
 		{
-			((ICollection)(this.List)).CopyTo(array, index); 
+			this.List.CopyTo(array, index); 
 		}
 
 		/// <summary>
@@ -348,7 +348,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		public TaskParameter[] ToArray()
 		{
 			// Sized from the current count so CopyTo fills the array exactly.
-			TaskParameter[] tps = new TaskParameter[((ICollection)List).Count];
+			TaskParameter[] tps = new TaskParameter[List.Count];
 			CopyTo( tps, 0);
 			return tps;
 		}

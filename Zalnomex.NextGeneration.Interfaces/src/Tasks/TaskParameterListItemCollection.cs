@@ -170,7 +170,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		public void AddRange(TaskParameterListItem[] value)
 		{
 			// Throws on a null array.
-			for (int i = 0; i < value.Length; i = (i + 1))
+			for (int i = 0; i < value.Length; i++)
 			{
 				this.Add(value[i]);
 			}
@@ -195,7 +195,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		/// <param name="index">The index.</param>
 		public void CopyTo(TaskParameterListItem[] array, int index)
 		{
-			((ICollection)(this.List)).CopyTo(array, index); 
+			this.List.CopyTo(array, index); 
 		}
 
 		/// <summary>
@@ -205,7 +205,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		public TaskParameterListItem[] ToArray() 
 		{
 			// Sized from the current count so CopyTo fills the array exactly.
-			TaskParameterListItem[] tplis = new TaskParameterListItem[((ICollection)List).Count];
+			TaskParameterListItem[] tplis = new TaskParameterListItem[List.Count];
 			CopyTo(tplis , 0);
 			return tplis;
 		}

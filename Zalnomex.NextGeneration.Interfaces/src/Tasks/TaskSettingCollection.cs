@@ -160,8 +160,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		/// <param name="value">The values.</param>
 		public void AddRange( TaskSetting[] value )
 		{
-			// Same bound as i < Length; an empty array adds nothing.
-			for(int i = 0; i <= value.Length - 1; i = (i + 1))
+			for(int i = 0; i < value.Length; i++)
 			{
 				this.Add(value[i]);
 			}
@@ -174,7 +173,7 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		/// <param name="index">The index.</param>
 		public void CopyTo(TaskSetting[] array, int index)
 		{
-			((ICollection)(this.List)).CopyTo(array, index); 
+			this.List.CopyTo(array, index); 
 		}
 
 		/// <summary>

@@ -838,7 +838,7 @@ namespace Zalnomex.NextGeneration.Tasks.Procedures
 				Hashtable tableCounts = new Hashtable();
 				foreach (IResultSetColumn col in resultSet.Columns)
 				{
-					string tableName = (string)col.BaseTableNameSafe;
+					string tableName = col.BaseTableNameSafe;
 
 					// Tables already used by an earlier result set are not counted, so two result
 					// sets never produce the same DataTable name from one base table.

@@ -135,7 +135,7 @@ namespace Zalnomex.Diagnostics
 			{
 				// only log the message if the switch level is equal or greater 
 				// than the message level
-				if((int) level <= (int) m_TraceSwitch.Level)
+				if(level <= m_TraceSwitch.Level)
 				{
 					// Fields are level, class, method, message, after the timestamp.
 					System.Diagnostics.Trace.WriteLine(GetOutputLine(level.ToString(), className, methodName, message));
