@@ -14,7 +14,7 @@ namespace Zalnomex.NextGeneration.Interfaces
 		/// Defaults to the current file only, so one answer does not spread to other files unless
 		/// the handler says so.
 		/// </summary>
-		private FileActionAppliesTo m_UseActionForAllFiles = FileActionAppliesTo.CurrentFileOnly;
+		private FileActionAppliesTo m_AppliesTo = FileActionAppliesTo.CurrentFileOnly;
 		
 		/// <summary>
 		/// Initializes a new instance of the <see cref="FileWriteActionEventArgs"/> class.
@@ -100,11 +100,11 @@ namespace Zalnomex.NextGeneration.Interfaces
 		{
 			get
 			{
-				return this.m_UseActionForAllFiles;
+				return this.m_AppliesTo;
 			}
 			set
 			{
-				this.m_UseActionForAllFiles = value;
+				this.m_AppliesTo = value;
 			}
 		}
 

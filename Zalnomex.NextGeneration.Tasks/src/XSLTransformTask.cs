@@ -138,7 +138,7 @@ namespace Zalnomex.NextGeneration.Tasks
 		/// </summary>
 		private void LoadStylesheetVariables()
 		{
-			bool doneLookingForVariables = true;
+			bool lookingForVariables = true;
 			XmlTextReader variableReader = new XmlTextReader(m_StylesheetFileName);
 			// With no resolver, external entities and DTDs in the stylesheet are not fetched while
 			// scanning.
@@ -154,9 +154,9 @@ namespace Zalnomex.NextGeneration.Tasks
 					variableReader.Read();
 				}
 
-				// Despite its name, the flag is true while scanning continues and becomes false once a
-				// template element is reached.
-				while(doneLookingForVariables && !variableReader.EOF)
+				// The flag is true while scanning continues and becomes false once a template element
+				// is reached.
+				while(lookingForVariables && !variableReader.EOF)
 				{
 					string commentValue = variableReader.Value;
 					string[] arrVariable = commentValue.Split('=');
@@ -219,13 +219,13 @@ namespace Zalnomex.NextGeneration.Tasks
 				
 					//keep parsing until we get to the next comment or the first template
 					variableReader.Read();
-					while(doneLookingForVariables && variableReader.NodeType != XmlNodeType.Comment && !variableReader.EOF)
+					while(lookingForVariables && variableReader.NodeType != XmlNodeType.Comment && !variableReader.EOF)
 					{
 						if(variableReader.Name == "xsl:template"
 							&& variableReader.NodeType == XmlNodeType.Element
 							&& !variableReader.EOF)
 						{
-							doneLookingForVariables = false;
+							lookingForVariables = false;
 						}
 						variableReader.Read();
 					}
@@ -360,15 +360,15 @@ namespace Zalnomex.NextGeneration.Tasks
 
 				XslTransform myTransformer = new XslTransform();
 				myTransformer.Load(m_StylesheetFileName);
-				XPathNodeIterator itemOrUserDefinedInterfaceName = nav.Select(exprSelectItems);
+				XPathNodeIterator selectedNodes = nav.Select(exprSelectItems);
 				bool writeOutputFile = true;
 				bool useWriteProtectionOverride = false;
 				StreamWriter outputFS = null;
-				while (itemOrUserDefinedInterfaceName.MoveNext())
+				while (selectedNodes.MoveNext())
 				{
 					// The file name template is a format string; {0} becomes the selected node's
 					// value, so "{0}.cs" with Orders gives Orders.cs under the output folder.
-					string outputFileName = String.Format(OutputFolder + m_FileNameTemplate, itemOrUserDefinedInterfaceName.Current.Value);
+					string outputFileName = String.Format(OutputFolder + m_FileNameTemplate, selectedNodes.Current.Value);
 					writeOutputFile = true;
 					FileWriteActionEventArgs fileWriteActionEventArgs = null;
 
@@ -462,7 +462,7 @@ namespace Zalnomex.NextGeneration.Tasks
 						try 
 						{
 							XsltArgumentList argList = new XsltArgumentList();
-							argList.AddParam("ObjectName", String.Empty, itemOrUserDefinedInterfaceName.Current.Value);
+							argList.AddParam("ObjectName", String.Empty, selectedNodes.Current.Value);
 					
 							foreach(DictionaryEntry entry in m_Project.Settings) 
 							{

@@ -325,9 +325,9 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		public void AddRange(TaskParameterCollection value)
 		{
 			// Adds the same instances, so both collections then share each TaskParameter.
-			foreach(TaskParameter tasknew in value)
+			foreach(TaskParameter parameter in value)
 			{
-				this.Add(tasknew);
+				this.Add(parameter);
 			}
 		}
 		

@@ -182,9 +182,9 @@ namespace Zalnomex.NextGeneration.Interfaces.Tasks
 		/// <param name="value">The value.</param>
 		public void AddRange(TaskParameterListItemCollection value)
 		{
-			foreach(TaskParameterListItem tasknew in value)
+			foreach(TaskParameterListItem listItem in value)
 			{
-				this.Add(tasknew);
+				this.Add(listItem);
 			}
 		}			
             
