@@ -87,13 +87,13 @@ namespace Zalnomex.NextGeneration.Interfaces
 			
 			// Only direct Provider children are read; a missing key, name or type attribute throws
 			// a NullReferenceException here.
-			XmlNodeList dataProviderNodes = section.SelectNodes("Provider");
-			foreach(XmlElement dataProviderElement in dataProviderNodes)
+			XmlNodeList providerNodes = section.SelectNodes("Provider");
+			foreach(XmlElement providerElement in providerNodes)
 			{
 				CodeDomProviderInfo info = new CodeDomProviderInfo(
-					dataProviderElement.Attributes["key"].Value,
-					dataProviderElement.Attributes["name"].Value,
-					dataProviderElement.Attributes["type"].Value);
+					providerElement.Attributes["key"].Value,
+					providerElement.Attributes["name"].Value,
+					providerElement.Attributes["type"].Value);
 
 				m_Instance.Add(info);
 			}
